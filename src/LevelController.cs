@@ -257,7 +257,7 @@ public class LevelController : MonoBehaviour {
 		PoolManager.Pools ["Fragments"].DespawnAll ();
 		int enemyNum = 1;
 		int fragmentNum = 60;
-		if (GameManager.instance.gameState == GameState.Tutorial_1) {
+		if (GameManager.instance.gameState == GameState.Teaching) {
 			for (int i = 0; i < enemyPrefabs.Length; i++) {
 				PoolManager.Pools ["Enemies"].Spawn (enemyPrefabs [i]);
 			}
@@ -1288,7 +1288,7 @@ public class LevelController : MonoBehaviour {
 		for (int i = 0; i < spotNum; i++) {
 			Vector2 randomPosition = GetNextSpotPosition (i);
 
-			PoolManager.Pools ["Polys"].Spawn (spotPrefab, randomPosition, Quaternion.identity);
+			CreateOneSpotPoly (randomPosition, 2, 2);
 		}
 
 		PoolManager.Pools ["Credits"].DespawnAll ();
