@@ -29,7 +29,8 @@ public static class Program {
 			if (words.Length == 0)
 				continue;
 			if (words [0] == "key" && words.Length == 2) {
-				Engine.PressKey (Enum.Parse<KeyCode> (words [1], true));
+				if (Enum.TryParse (words [1], true, out KeyCode key))
+					Engine.PressKey (key);
 				Engine.Frame ();
 			} else if (words [0] == "wait" && words.Length == 2) {
 				Engine.Run (float.Parse (words [1], CultureInfo.InvariantCulture));

@@ -157,10 +157,6 @@ namespace UnityEngine {
 		public void Rotate (Vector3 eulers) {
 			eulerAngles = eulerAngles + eulers;
 		}
-
-		internal override Component Copy () {
-			throw new InvalidOperationException ("a transform is copied with its GameObject");
-		}
 	}
 
 	public class RectTransform : Transform {
