@@ -44,6 +44,7 @@ public static class Scene {
 		player.gameObject.layer = 11;
 		player.gameObject.AddComponent<PolygonCollider2D> ().points = Square (0.2f);
 
+		new GameObject ("quad").transform.parent = level.spotPrefab;
 		GameObject spot = new GameObject ("spot");
 		spot.transform.parent = level.spotPrefab;
 		spot.AddComponent<SpotController> ();

@@ -7,12 +7,13 @@ public class PartTests {
 
 	[Fact]
 	public void SpotTouchedByThePlayerIsCollectedAgainOnceRespawned () {
-		GameManager game = Play.Boot ();
+		GameManager game = Play.Start ();
+		game.uiManager.OnTapToBeginPlayingButtonPressed ();
 		Transform spots = PathologicalGames.PoolManager.Pools ["Polys"].transform;
 
 		for (int round = 1; round <= 2; round++) {
 			Transform spot = Enumerable.Range (0, spots.childCount).Select (i => spots.GetChild (i)).First (t => t.gameObject.activeSelf);
-			game.playController.transform.position = spot.GetChild (0).position;
+			game.playController.transform.position = spot.position;
 			Engine.Frame ();
 			Assert.True (game.soundManager.collectEnemyFXSource.isPlaying);
 			Assert.Equal (round, Scene.Spawned ("Particles"));
