@@ -32,8 +32,8 @@ public static class Program {
 				if (Enum.TryParse (words [1], true, out KeyCode key))
 					Engine.PressKey (key);
 				Engine.Frame ();
-			} else if (words [0] == "wait" && words.Length == 2) {
-				Engine.Run (float.Parse (words [1], CultureInfo.InvariantCulture));
+			} else if (words [0] == "wait" && words.Length == 2 && float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) {
+				Engine.Run (seconds);
 			} else {
 				Press (words);
 				Engine.Frame ();
@@ -48,10 +48,10 @@ public static class Program {
 		string method = target [target.Length - 1];
 		IEnumerable<GameObject> objects = target.Length == 1 ? Engine.objects : Engine.objects.Where (o => o.name == target [0]).Take (1);
 		foreach (Component component in objects.SelectMany (o => o.GetComponents<Component> ())) {
-			MethodInfo info = component.GetType ().GetMethods ().FirstOrDefault (m => m.Name == method && m.GetParameters ().Length == words.Length - 1);
+			MethodInfo info = component.GetType ().GetMethods ().FirstOrDefault (m => m.Name == method && m.GetParameters ().Length == words.Length - 1 && words.Skip (1).All (word => double.TryParse (word, NumberStyles.Float, CultureInfo.InvariantCulture, out _)));
 			if (info == null)
 				continue;
-			object[] arguments = info.GetParameters ().Select (p => Argument (words [1], p.ParameterType)).ToArray ();
+			object[] arguments = info.GetParameters ().Select (p => Argument (words [p.Position + 1], p.ParameterType)).ToArray ();
 			try {
 				info.Invoke (component, arguments);
 			} catch (TargetInvocationException e) {
@@ -59,7 +59,7 @@ public static class Program {
 			}
 			return;
 		}
-		Console.WriteLine ("no button " + words [0]);
+		Console.WriteLine ("no button " + string.Join (" ", words));
 	}
 
 	static object Argument (string word, Type type) {

@@ -914,7 +914,7 @@ public class LevelController : MonoBehaviour {
 						} else {
 							PrintVertsList (vertsList);
 							if(i + j + 2 >= vertsList.Count){
-								int cutCount = i - (vertsList.Count - (i + j+2));
+								int cutCount = i - (i + j+2) % vertsList.Count;
 								vertsList.RemoveRange ((i+j+2)%vertsList.Count, cutCount);
 							}else{
 								vertsList.RemoveRange (i + j + 2, vertsList.Count - (i + j + 2));
@@ -1281,7 +1281,7 @@ public class LevelController : MonoBehaviour {
 		spotVertsListList = new List<List<Vector2>> ();
 		spotList = new List<Transform> ();
 
-		int spotNum = Mathf.Clamp(4 + Mathf.CeilToInt((float)(levelCounter / 8)), 3, 8);
+		int spotNum = Mathf.Clamp(4 + Mathf.CeilToInt((float)levelCounter / 8), 3, 8);
 
 		ShuffleSpotIndexArray ();
 
@@ -1296,6 +1296,7 @@ public class LevelController : MonoBehaviour {
 		Vector2 creditPosition = GetNextSpotPosition (creditPositionIndex);
 		PoolManager.Pools ["Credits"].Spawn (creditPrefab, creditPosition, Quaternion.identity);
 
+		CancelInvoke ("CreditSpawnSupervisor");
 		Invoke ("CreditSpawnSupervisor", 5f);
 
 		CalculateAreaData ();

@@ -125,6 +125,8 @@ public class TeachMenuController : MonoBehaviour
     public void PageClear()
     {
         DOTween.PauseAll();
+        CancelInvoke("Page1PlayUpMoving");
+        CancelInvoke("Page4Restart");
     }
 
     public void Page1PlayUpMoving()

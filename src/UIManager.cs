@@ -281,6 +281,7 @@ public class UIManager : MonoBehaviour
         }
         else
         {
+            CancelInvoke("AskExtraLifeTimer");
             GameManager.instance.playController.OnGameOver();
         }
 
@@ -832,6 +833,7 @@ public class UIManager : MonoBehaviour
         {
             GameDatas.musicSetting = 0;
             musicOffImage.gameObject.SetActive(true);
+            musicOnImage.gameObject.SetActive(false);
             GameManager.instance.soundManager.StopBGMusic();
         }
     }

@@ -172,6 +172,20 @@ public class PlayTests {
 		Assert.False (ui.askExtraLifeMenu.gameObject.activeSelf);
 	}
 
+	[Fact]
+	public void ClosingTheExtraLifeScreenEndsTheGameOnce () {
+		GameManager game = Play.Start ();
+		UIManager ui = game.uiManager;
+		ui.OnTapToBeginPlayingButtonPressed ();
+		ui.ShowAskExtraLifeMenu ();
+
+		ui.OnCloseAskExtraLifeMenuButtonPressed ();
+		Assert.Equal (GameState.GameOver, game.gameState);
+		ui.OnRestartButtonPressed ();
+		Engine.Run (4.1f);
+		Assert.Equal (GameState.ReadyToPlaying, game.gameState);
+	}
+
 	[Theory]
 	[InlineData (60, true)]
 	[InlineData (49, false)]
