@@ -129,7 +129,7 @@ public class LevelController : MonoBehaviour {
 
 	private float doubleCollectionTimer;
 
-	private float magnentEffectTimer;
+	private float magnetEffectTimer;
 
 	private float slowEffectTimer;
 
@@ -364,7 +364,7 @@ public class LevelController : MonoBehaviour {
 				}
 				break;
 			case EffectType.Magnet:
-				magnentEffectTimer = giftEffectTimeLength;
+				magnetEffectTimer = giftEffectTimeLength;
 				if (!magnetEffect) {
 					magnetEffect = true;
 					GameManager.instance.uiManager.UpdateMagnetEffectDisplay (true, 1f);
@@ -420,9 +420,9 @@ public class LevelController : MonoBehaviour {
 		}
 
 		if (magnetEffect && isEffectTimerRunning) {
-			magnentEffectTimer -= Time.deltaTime;
-			if (magnentEffectTimer > 0) {
-				GameManager.instance.uiManager.UpdateMagnetEffectDisplay (false, magnentEffectTimer / giftEffectTimeLength);
+			magnetEffectTimer -= Time.deltaTime;
+			if (magnetEffectTimer > 0) {
+				GameManager.instance.uiManager.UpdateMagnetEffectDisplay (false, magnetEffectTimer / giftEffectTimeLength);
 			} else {
 				magnetEffect = false;
 				GameManager.instance.uiManager.CloseMagnetEffectDisplay ();
