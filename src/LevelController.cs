@@ -1133,7 +1133,6 @@ public class LevelController : MonoBehaviour {
 	private void InitialSpawnArea(){
 		float baseCenterX = 0;
 		float baseCenterY = 0;
-		Vector2 testCenter = new Vector2 (baseCenterX, baseCenterY);
 		enemyRegions = new Rect[4];
 		float[] enemyRegionSizes = new float[4];
 		enemyRegionRatios = new float[4];
@@ -1327,8 +1326,6 @@ public class LevelController : MonoBehaviour {
 
 		basePolyMat.color = tempcs.mainPolyColor;
 		basePoly3DMat.color = tempcs.mainPolyShadowColor;
-
-		float lineRendererColor = 1f;
 
 		Gradient lineGradient = new Gradient ();
 		lineGradient.SetKeys (
