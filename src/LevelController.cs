@@ -1234,9 +1234,9 @@ public class LevelController : MonoBehaviour {
 			sfRenderer.ambientLight = GameManager.instance.bgColors [0].backGroundColor;
 			sfRenderer.exposure = GameManager.instance.bgColors [0].exposureValue;
 		} else {
-			int testBGIndex = Random.Range (0, GameManager.instance.bgColors.Length);
-			sfRenderer.ambientLight = GameManager.instance.bgColors [testBGIndex].backGroundColor;
-			sfRenderer.exposure = GameManager.instance.bgColors [testBGIndex].exposureValue;
+			int randomBGIndex = Random.Range (0, GameManager.instance.bgColors.Length);
+			sfRenderer.ambientLight = GameManager.instance.bgColors [randomBGIndex].backGroundColor;
+			sfRenderer.exposure = GameManager.instance.bgColors [randomBGIndex].exposureValue;
 		}
 
 		spotVertsListList = new List<List<Vector2>> ();
@@ -1255,15 +1255,15 @@ public class LevelController : MonoBehaviour {
 
 		PoolManager.Pools ["Polys"].DespawnAll ();
 
-		Vector2 testCenter = Vector2.zero;		
-		GameManager.instance.playController.transform.position = testCenter;
+		Vector2 baseCenter = Vector2.zero;		
+		GameManager.instance.playController.transform.position = baseCenter;
 		basePolyVerts = new List<Vector2> ();
 	
 		float playSize = GameManager.instance.playController.playerSize;
-		basePolyVerts.Add (new Vector2 (-playSize *2.5f, -playSize*2.5f) + testCenter);
-		basePolyVerts.Add (new Vector2 (-playSize*2.5f, playSize*2.5f) + testCenter);
-		basePolyVerts.Add (new Vector2 (playSize*2.5f, playSize*2.5f) + testCenter);
-		basePolyVerts.Add (new Vector2 (playSize*2.5f, -playSize*2.5f) + testCenter);
+		basePolyVerts.Add (new Vector2 (-playSize *2.5f, -playSize*2.5f) + baseCenter);
+		basePolyVerts.Add (new Vector2 (-playSize*2.5f, playSize*2.5f) + baseCenter);
+		basePolyVerts.Add (new Vector2 (playSize*2.5f, playSize*2.5f) + baseCenter);
+		basePolyVerts.Add (new Vector2 (playSize*2.5f, -playSize*2.5f) + baseCenter);
 
 		SetColorData ();
 
