@@ -357,7 +357,7 @@ public class UIManager : MonoBehaviour
         gameOverEnergyScoreText.text = GameManager.instance.totalFragmentNum.ToString();
         gameOverEnemyScoreText.text = (GameManager.instance.totalEnemyNum * 15).ToString();
         gameOverGoldScoreText.text = (GameManager.instance.totalRoundGoldNum * 5).ToString();
-        gameOverTotalScoreText.text = totalScore.ToString(); ;
+        gameOverTotalScoreText.text = totalScore.ToString();
         gameOverTotalCreditNumText.text = GameDatas.creditNum.ToString();
 
         if (totalScore > GameDatas.bestNormalRecord)
