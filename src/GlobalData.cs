@@ -1,10 +1,8 @@
 using UnityEngine;
-using Debug = UnityEngine.Debug;
-#pragma warning disable 1591
 [System.Serializable]
 public struct BGColorStruct
 {
-    public UnityEngine.Color backGroundColor;
+    public Color backGroundColor;
     public float exposureValue;
 }
 public enum ButtonType
@@ -20,8 +18,8 @@ public enum ButtonType
 [System.Serializable]
 public struct ColorStruct
 {
-    public UnityEngine.Color mainPolyColor;
-    public UnityEngine.Color mainPolyShadowColor;
+    public Color mainPolyColor;
+    public Color mainPolyShadowColor;
     public int[] excludeArray;
     public BGColorStruct[] bgColors;
 }

@@ -3,7 +3,6 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Easing;
 using DG.Tweening.Core.Enums;
-#pragma warning disable 1591
 public class testtween : MonoBehaviour
 {
     public RectTransform test;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
 [ExecuteInEditMode]
-public class xARMProxy : UnityEngine.MonoBehaviour
+public class xARMProxy : MonoBehaviour
 {
 }
